@@ -14,7 +14,7 @@ using UnityObjects;
 
 namespace LogoTransfer
 {
-    class _main
+    public class _main
     {
         /////////////////////////////////////////////
         public static string s_kadi;

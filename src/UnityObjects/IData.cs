@@ -58,4 +58,15 @@ namespace UnityObjects
                         [MarshalAs(UnmanagedType.BStr)] out string cnfgPassW
                         );
                 }
+                [ComImport, Guid("44674094-1CE2-4E84-B5CE-4B161FE2E0C4")]
+                public interface Data : IData { }
+
+                public interface DataFields { }
+
+                public interface ValidateErrors { }
+
+                public enum DataObjectType
+                {
+                    doSalesInvoice = 19
+                }
 }
