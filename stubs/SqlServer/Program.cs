@@ -36,7 +36,7 @@ static void Serve(TcpClient client, string folder)
                 Done(w, 0, 0, 0);
             }
             else if (type == 0x01 && db != null) // SQL batch
-                Batch(w, db, Encoding.Unicode.GetString(msg, BitConverter.ToInt32(msg, 0), msg.Length - BitConverter.ToInt32(msg, 0)));
+                Batch(w, db, Encoding.Unicode.GetString(msg.AsSpan(BitConverter.ToInt32(msg, 0))));
             else
                 Done(w, 0, 0, 0);
             Send(stream, ((MemoryStream)w.BaseStream).ToArray());
