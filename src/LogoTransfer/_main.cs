@@ -54,10 +54,12 @@ namespace LogoTransfer
             int results = 0;
             try
             {
-                SqlConnection con = new SqlConnection(str_f_connection);
-                SqlCommand cmd = new SqlCommand(sql_str, con);
-                con.Open(); results = cmd.ExecuteNonQuery(); con.Close();
-                return results;
+                using (SqlConnection con = new SqlConnection(str_f_connection))
+                {
+                    SqlCommand cmd = new SqlCommand(sql_str, con);
+                    con.Open(); results = cmd.ExecuteNonQuery(); con.Close();
+                    return results;
+                }
             }
             catch (Exception ew)
             {
@@ -70,15 +72,17 @@ namespace LogoTransfer
             int results = 0;
             try
             {
-                SqlConnection con = new SqlConnection(str_f_connection);
-                SqlCommand cmd = new SqlCommand(sql_str, con);
-                con.Open(); object obj = cmd.ExecuteScalar(); con.Close();
-                if (obj == null) { results = 0; }
-                else
+                using (SqlConnection con = new SqlConnection(str_f_connection))
                 {
-                    if (!int.TryParse(obj.ToString(), out results)) { results = 0; }
+                    SqlCommand cmd = new SqlCommand(sql_str, con);
+                    con.Open(); object obj = cmd.ExecuteScalar(); con.Close();
+                    if (obj == null) { results = 0; }
+                    else
+                    {
+                        if (!int.TryParse(obj.ToString(), out results)) { results = 0; }
+                    }
+                    return results;
                 }
-                return results;
             }
             catch (Exception ew)
             {
@@ -91,11 +95,13 @@ namespace LogoTransfer
             object obj;
             try
             {
-                SqlConnection con = new SqlConnection(str_f_connection);
-                SqlCommand cmd = new SqlCommand(sql_str, con);
-                con.Open(); obj = cmd.ExecuteScalar(); con.Close();
-                if (obj == null) { obj = ""; }
-                return obj.ToString();
+                using (SqlConnection con = new SqlConnection(str_f_connection))
+                {
+                    SqlCommand cmd = new SqlCommand(sql_str, con);
+                    con.Open(); obj = cmd.ExecuteScalar(); con.Close();
+                    if (obj == null) { obj = ""; }
+                    return obj.ToString();
+                }
             }
             catch (Exception ew)
             {
@@ -110,10 +116,12 @@ namespace LogoTransfer
             System.Data.DataTable results = new System.Data.DataTable();
             try
             {
-                SqlConnection con = new SqlConnection(str_f_connection);
-                SqlCommand cmd = new SqlCommand(sql_str, con);
-                con.Open(); System.Data.SqlClient.SqlDataReader sqlReader = cmd.ExecuteReader(); results.Load(sqlReader); con.Close();
-                return results;
+                using (SqlConnection con = new SqlConnection(str_f_connection))
+                {
+                    SqlCommand cmd = new SqlCommand(sql_str, con);
+                    con.Open(); System.Data.SqlClient.SqlDataReader sqlReader = cmd.ExecuteReader(); results.Load(sqlReader); con.Close();
+                    return results;
+                }
             }
             catch (Exception ew)
             {
@@ -127,10 +135,12 @@ namespace LogoTransfer
             int results = 0;
             try
             {
-                SqlConnection con = new SqlConnection(str_l_connection);
-                SqlCommand cmd = new SqlCommand(sql_str, con);
-                con.Open(); results = cmd.ExecuteNonQuery(); con.Close();
-                return results;
+                using (SqlConnection con = new SqlConnection(str_l_connection))
+                {
+                    SqlCommand cmd = new SqlCommand(sql_str, con);
+                    con.Open(); results = cmd.ExecuteNonQuery(); con.Close();
+                    return results;
+                }
             }
             catch (Exception ew)
             {
@@ -143,15 +153,17 @@ namespace LogoTransfer
             int results = 0;
             try
             {
-                SqlConnection con = new SqlConnection(str_l_connection);
-                SqlCommand cmd = new SqlCommand(sql_str, con);
-                con.Open(); object obj = cmd.ExecuteScalar(); con.Close();
-                if (obj == null) { results = 0; }
-                else
+                using (SqlConnection con = new SqlConnection(str_l_connection))
                 {
-                    if (!int.TryParse(obj.ToString(), out results)) { results = 0; }
+                    SqlCommand cmd = new SqlCommand(sql_str, con);
+                    con.Open(); object obj = cmd.ExecuteScalar(); con.Close();
+                    if (obj == null) { results = 0; }
+                    else
+                    {
+                        if (!int.TryParse(obj.ToString(), out results)) { results = 0; }
+                    }
+                    return results;
                 }
-                return results;
             }
             catch (Exception ew)
             {
@@ -164,11 +176,13 @@ namespace LogoTransfer
             object obj;
             try
             {
-                SqlConnection con = new SqlConnection(str_l_connection);
-                SqlCommand cmd = new SqlCommand(sql_str, con);
-                con.Open(); obj = cmd.ExecuteScalar(); con.Close();
-                if (obj == null) { obj = ""; }
-                return obj.ToString();
+                using (SqlConnection con = new SqlConnection(str_l_connection))
+                {
+                    SqlCommand cmd = new SqlCommand(sql_str, con);
+                    con.Open(); obj = cmd.ExecuteScalar(); con.Close();
+                    if (obj == null) { obj = ""; }
+                    return obj.ToString();
+                }
             }
             catch (Exception ew)
             {
@@ -183,10 +197,12 @@ namespace LogoTransfer
             System.Data.DataTable results = new System.Data.DataTable();
             try
             {
-                SqlConnection con = new SqlConnection(str_l_connection);
-                SqlCommand cmd = new SqlCommand(sql_str, con);
-                con.Open(); System.Data.SqlClient.SqlDataReader sqlReader = cmd.ExecuteReader(); results.Load(sqlReader); con.Close();
-                return results;
+                using (SqlConnection con = new SqlConnection(str_l_connection))
+                {
+                    SqlCommand cmd = new SqlCommand(sql_str, con);
+                    con.Open(); System.Data.SqlClient.SqlDataReader sqlReader = cmd.ExecuteReader(); results.Load(sqlReader); con.Close();
+                    return results;
+                }
             }
             catch (Exception ew)
             {
